@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.OracleClient;
 using System.Diagnostics;
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Components.Printers;
 using ReflectionStudio.Components.UserControls;
 
 namespace WPFExcelReport
