@@ -17,18 +17,18 @@ namespace WPFExcelReport
         public LORRARELData(Dictionary<String, Object> DicGlobalPara) : base(DicGlobalPara)
         {
         }
-        public DataSet GetVKPOS(DataRow dwABPOS)
+        public DataSet GetVKPOS(DataRow dwUI)
         {
             DataSet ds;
             DataSet temp = new DataSet();
             String TableNameAX = "VKPOS";
-            String VKPAUFLFD = dwABPOS["ORDER"].ToString().Trim().Replace("'", "''");
-            String VKPART = dwABPOS["ARTICLE"].ToString().Trim().Replace("'", "''");
-            String EKPLIEFNR = dwABPOS["SUPPLIER"].ToString().Trim().Replace("'", "''");
-            String EKPAUFKRS = dwABPOS["FKRS"].ToString().Trim().Replace("'", "''");
-            String EKPAUFLFD = dwABPOS["FLFD"].ToString().Trim().Replace("'", "''");
-            String fromdate = dwABPOS["fromdate"].ToString().Trim().Replace("'", "''");
-            String enddate = dwABPOS["enddate"].ToString().Trim().Replace("'", "''");
+            String VKPAUFLFD = dwUI["ORDER"].ToString().Trim().Replace("'", "''");
+            String VKPART = dwUI["ARTICLE"].ToString().Trim().Replace("'", "''");
+            String EKPLIEFNR = dwUI["SUPPLIER"].ToString().Trim().Replace("'", "''");
+            String EKPAUFKRS = dwUI["FKRS"].ToString().Trim().Replace("'", "''");
+            String EKPAUFLFD = dwUI["FLFD"].ToString().Trim().Replace("'", "''");
+            String fromdate = dwUI["fromdate"].ToString().Trim().Replace("'", "''");
+            String enddate = dwUI["enddate"].ToString().Trim().Replace("'", "''");
             try
             {
                 this.orlReadCommand = this.OracleDB.CreateCommand();
