@@ -87,7 +87,6 @@ namespace WPFExcelReport
         {
             try
             {
-                DataSet ds = new DataSet();
                 this.setUI.Clear();
                 this.setUI.AcceptChanges();
                 String ORDER = this.txtORDER.Text.Trim();
@@ -132,8 +131,7 @@ namespace WPFExcelReport
                 dwUI["fromdate"] = fromdate;
                 dwUI["enddate"] = enddate;
 
-                ds = this.m_Data.BuildLORRARELData(dwUI);
-                this.setUI.Merge(ds);
+                this.setUI.Merge(this.m_Data.BuildLORRARELData(dwUI));
 
                 this.MasterDg.DataContext = this.setUI.Tables["VKPOS"];
 

@@ -74,8 +74,7 @@ namespace WPFExcelReport
                     foreach (DataRow dwrow in ds.Tables[TableNameAX].Rows)
                     {
                         byte[] btBa = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(dwrow["SUPPLIER"].ToString().Trim());
-                        string pp = System.Text.Encoding.GetEncoding("gb2312").GetString(btBa);
-                        dwrow["SUPPLIER"] = pp;
+                        dwrow["SUPPLIER"] = System.Text.Encoding.GetEncoding("gb2312").GetString(btBa);
                     }
                 }
                 temp.Merge(ds);
@@ -93,11 +92,9 @@ namespace WPFExcelReport
         public DataSet BuildLORRARELData(DataRow dwUI)
         {
             DataSet ds = new DataSet();
-            DataSet temp = new DataSet();
             try
             {
-                temp = this.GetVKPOS(dwUI);
-                ds.Merge(temp);
+                ds.Merge(this.GetVKPOS(dwUI));
 
             }
             catch (Exception err)

@@ -60,8 +60,6 @@ namespace WPFExcelReport
         {
             try
             {
-                int rowIndex = xStart;
-                int columnIndex = yStart;
                 DataTable dtAX = setSoruce.Tables["VKPOS"];
 
                 DataTable temp = new DataTable();
