@@ -56,11 +56,11 @@ namespace WPFExcelReport
             columns.Add("UNIT");
             columns.Add("REMARK");
         }
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
-                DataTable dtAX = setSoruce.Tables["VKPOS"];
+                DataTable dtAX = setSource.Tables["VKPOS"];
 
                 DataTable temp = new DataTable();
                 temp.Columns.Add("CO", typeof(System.String));
